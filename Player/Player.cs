@@ -257,7 +257,7 @@ public static class Player
 		game.TimeDrip4 = 20;
 
 		GameObject guti = new GameObject("Guti");
-		guti.AddComponent<Rigidbody>();
+		guti.AddComponent<Rigidbody>().isKinematic = true;
 		guti.AddComponent<AudioSource>();
 		guti.AddComponent<ParticleEmitter>();
 		guti.AddComponent<Collider>();
