@@ -72,12 +72,12 @@ public class AchievementsScreen : MonoBehaviour
 			{ 
 				// elapsed time since touch phase ended 
 				float t = (Time.time - timeTouchPhaseEnded) / inertiaDuration; 
-				// SmoothStep clamps t to 0..1, so velocity reaches zero at 0.5 seconds; the reset
-				// below compares t with 0.5, so it happens at a quarter second of inertia instead.
+				// SmoothStep clamps t to 0..1, so velocity reaches zero at 0.5 seconds, when the
+				// reset below stops the glide.
 				float frameVelocity = Mathf.SmoothStep(scrollVelocity, 0.0f, t); 
 				scrollPosition.y = scrollPosition.y + (frameVelocity * Time.deltaTime);
 				// if we have fully slowed down 
-				if (t >= inertiaDuration) 
+				if (t >= 1.0f) 
 				{ 
 					scrollVelocity=0.0f; 
 				} 
