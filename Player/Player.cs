@@ -165,7 +165,7 @@ public static class Player
 		Engine.Sounds.Clear();
 	}
 
-	private static T Clip<T>(string path) where T : UnityEngine.Object
+	private static T Asset<T>(string path) where T : UnityEngine.Object
 	{
 		return (T)Resources.Load(path, typeof(T));
 	}
@@ -176,7 +176,7 @@ public static class Player
 		element.transform.position = new Vector3(x, y, 0);
 		element.transform.localScale = Vector3.zero;
 		GUITexture guiTexture = element.AddComponent<GUITexture>();
-		guiTexture.texture = Clip<Texture>(texture);
+		guiTexture.texture = Asset<Texture>(texture);
 		guiTexture.pixelInset = inset;
 		return element;
 	}
@@ -184,9 +184,9 @@ public static class Player
 	private static void MenuButton(string name, string texture, string screen, float x, float y, Rect inset)
 	{
 		Button button = Element(name, texture, x, y, inset).AddComponent<Button>();
-		button.textureHover = Clip<Texture>(texture + "Bis");
-		button.loadingTexture = Clip<Texture>("Menu/Loading");
-		button.clickedSound = Clip<AudioClip>("Sound/DripButton");
+		button.textureHover = Asset<Texture>(texture + "Bis");
+		button.loadingTexture = Asset<Texture>("Menu/Loading");
+		button.clickedSound = Asset<AudioClip>("Sound/DripButton");
 		button.screenToLoad = screen;
 	}
 
@@ -209,7 +209,7 @@ public static class Player
 	private static void Build(string scene)
 	{
 		Console.WriteLine("scene " + scene);
-		AudioClip menuMusic = Clip<AudioClip>("Sound/MenuMusic");
+		AudioClip menuMusic = Asset<AudioClip>("Sound/MenuMusic");
 		if (scene == "Logo")
 		{
 			new GameObject("Logo").AddComponent<Logo>();
@@ -227,7 +227,7 @@ public static class Player
 			}
 			MenuButton("ButtonAchievements", "Menu/ButtonNext", "Achievements", 0.5f, 0.5f, new Rect(-40, -140, 80, 80));
 			SoundButton sound = Element("SoundButton", "Menu/SoundOn", 1, 0, new Rect(-70, 10, 60, 60)).AddComponent<SoundButton>();
-			sound.textureOff = Clip<Texture>("Menu/SoundOff");
+			sound.textureOff = Asset<Texture>("Menu/SoundOff");
 		}
 		else if (scene == "Achievements")
 		{
@@ -250,7 +250,7 @@ public static class Player
 	{
 		Game game = new GameObject("Camera").AddComponent<Game>();
 		game.transform.position = new Vector3(0, 0, -10);
-		game.BackgroundClip = Clip<AudioClip>("Sound/LevelMusic");
+		game.BackgroundClip = Asset<AudioClip>("Sound/LevelMusic");
 		game.TimeDrip1 = 50;
 		game.TimeDrip2 = 40;
 		game.TimeDrip3 = 30;
