@@ -58,14 +58,22 @@ public static class Player
 			Engine.Frame();
 			break;
 		case "key/1":
-			Engine.KeysDown.Add(Parse<KeyCode>(words[1]));
-			Engine.Frame();
+			KeyCode key;
+			if (Known(words[1], out key))
+			{
+				Engine.KeysDown.Add(key);
+				Engine.Frame();
+			}
 			break;
 		case "tilt/2":
 			Engine.Acceleration = new Vector3(numbers[0], numbers[1], 0);
 			break;
 		case "turn/1":
-			Engine.Orientation = Parse<DeviceOrientation>(words[1]);
+			DeviceOrientation orientation;
+			if (Known(words[1], out orientation))
+			{
+				Engine.Orientation = orientation;
+			}
 			break;
 		case "enter/1":
 			Contact(words[1], "OnTriggerEnter", Find("Guti")?.GetComponent<Collider>());
@@ -82,14 +90,14 @@ public static class Player
 		}
 	}
 
-	private static T Parse<T>(string name) where T : struct
+	private static bool Known<T>(string name, out T value) where T : struct
 	{
-		T value;
-		if (!Enum.TryParse(name, out value))
+		bool known = Enum.TryParse(name, out value);
+		if (!known)
 		{
 			Console.WriteLine("unknown " + typeof(T).Name + ": " + name);
 		}
-		return value;
+		return known;
 	}
 
 	private static GameObject Find(string name)
