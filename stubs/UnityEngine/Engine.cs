@@ -243,7 +243,6 @@ namespace UnityEngine
 		LandscapeLeft,
 		LandscapeRight,
 		FaceUp,
-		FaceDown,
 	}
 
 	public struct Touch
