@@ -93,7 +93,7 @@ namespace UnityEngine
 				if (behaviour.enabled && Objects.Contains(behaviour.gameObject))
 				{
 					GUI.Reset();
-					behaviour.gameObject.SendMessage(message);
+					GameObject.Call(behaviour, message);
 				}
 			}
 		}
@@ -114,7 +114,7 @@ namespace UnityEngine
 				foreach (MonoBehaviour behaviour in fresh)
 				{
 					behaviour.started = true;
-					behaviour.gameObject.SendMessage("Start");
+					GameObject.Call(behaviour, "Start");
 				}
 			}
 			foreach (GUITexture element in All<GUITexture>())

@@ -91,19 +91,27 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToArray())
 			{
-				MethodInfo method = behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (method == null)
-				{
-					continue;
-				}
-				try
-				{
-					method.Invoke(behaviour, method.GetParameters().Length == 0 ? null : new[] { value });
-				}
-				catch (TargetInvocationException e)
-				{
-					Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
-				}
+				Call(behaviour, methodName, value);
+			}
+		}
+
+		/// <summary>
+		/// Calls the method of that name on this one behaviour, if it has one; an exception is logged.
+		/// </summary>
+		internal static void Call(MonoBehaviour behaviour, string methodName, object value = null)
+		{
+			MethodInfo method = behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (method == null)
+			{
+				return;
+			}
+			try
+			{
+				method.Invoke(behaviour, method.GetParameters().Length == 0 ? null : new[] { value });
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
 			}
 		}
 	}
