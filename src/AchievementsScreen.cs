@@ -102,10 +102,10 @@ public class AchievementsScreen : MonoBehaviour
 			new Rect(0f, 0f, 920f, 1100f));
 		
 		// Two per row with ids from 0, so ids 0 to Count-1 must all exist; an odd Count leaves the
-		// last achievement out.
-		for(int i = 0; i < AchievementManager.Instance.Count / 2; i++)
+		// last achievement alone in the last row.
+		for(int i = 0; i < (AchievementManager.Instance.Count + 1) / 2; i++)
 		{
-			for(int j = 0; j < numAchPerRow; j++)
+			for(int j = 0; j < numAchPerRow && i * numAchPerRow + j < AchievementManager.Instance.Count; j++)
 			{
 				int achievementId = i * numAchPerRow + j;
 				

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -82,6 +83,17 @@ public class AchievementTests : PlayerTest
 		Start("Achievements");
 		Assert.Contains("  label \"Completionist\" ", Run("wait 0.02", "screen"));
 		Assert.Equal(16, AchievementManager.Instance.UnlockedCount);
+	}
+
+	[Fact]
+	public void AnOddCountDrawsTheLastAchievementAloneInTheLastRow()
+	{
+		Start("Achievements");
+		FieldInfo achievements = typeof(AchievementManager).GetField("Achievements", BindingFlags.NonPublic | BindingFlags.Instance);
+		((Dictionary<int, Achievement>)achievements.GetValue(AchievementManager.Instance)).Remove(15);
+		string bottom = Run("drag 400 240 800", "wait 0.02", "screen");
+		Assert.Contains("  texture Achievement14Locked ", bottom);
+		Assert.DoesNotContain("Achievement15", bottom);
 	}
 
 	[Fact]
