@@ -26,7 +26,11 @@ public class AchievementBanner : MonoBehaviour
 	{
 		if(show)
 		{
-			elapsedTime += Time.deltaTime;
+			// OnGUI runs for several events a frame; time moves on once, at the repaint.
+			if(Event.current.type == EventType.Repaint)
+			{
+				elapsedTime += Time.deltaTime;
+			}
 			float gap = 0.0f;
 			
 			// Slides in over the first second and out over the last; with 50 units per second the
@@ -40,10 +44,11 @@ public class AchievementBanner : MonoBehaviour
 				gap = -50.0f * (elapsedTime - (showTime + transitionTime));
 			}
 			
-			// Hidden after 10 + 2 * 1 = 12 seconds of accumulated OnGUI time.
+			// Hidden and destroyed after 10 + 2 * 1 = 12 seconds.
 			if(elapsedTime >= showTime + transitionTime * 2.0f)
 			{
 				show = false;
+				Destroy(gameObject);
 			}
 			
 			Global.DrawTextureScaled(new Rect(0.0f, 0.0f + gap, 800.0f, 50.0f), Global.Black);

@@ -12,6 +12,20 @@ namespace UnityEngine
 		public float Alpha;
 	}
 
+	public enum EventType
+	{
+		Repaint,
+	}
+
+	/// <summary>
+	/// OnGUI runs once a frame here, for the repaint.
+	/// </summary>
+	public class Event
+	{
+		public static readonly Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	public enum TextAnchor
 	{
 		UpperCenter,
