@@ -176,17 +176,15 @@ public class Guti : MonoBehaviour
 
             // Mid speed plays a slide sound on half the frames it is allowed; speeds of 30 and
             // above always do.
-            if (rigidbody.velocity.magnitude >= 15 && rigidbody.velocity.magnitude < 30 && UnityEngine.Random.value >= 0.5)
+            else if (rigidbody.velocity.magnitude >= 15 && rigidbody.velocity.magnitude < 30 && UnityEngine.Random.value >= 0.5)
             {
                 PlaySound("Sound/Glisse" + UnityEngine.Random.Range(1, SoundGlisse + 1));
             }
-
-            if (rigidbody.velocity.magnitude >= 30)
+            else if (rigidbody.velocity.magnitude >= 30)
             {
                 PlaySound("Sound/SuperGlisse" + UnityEngine.Random.Range(1, SoundSuperGlisse + 1));
             }
-
-            if (game.ElapsedLevelTime / game.LevelTime >= 0.75f)
+            else if (game.ElapsedLevelTime / game.LevelTime >= 0.75f)
             {
                 PlaySound("Sound/Hurry" + UnityEngine.Random.Range(1, SoundHurry + 1));
             }
@@ -332,6 +330,7 @@ public class Guti : MonoBehaviour
             case Animation.Wind:
                 Wind1.enabled = true;
                 Wind2.enabled = true;
+                currentEmitter = null;
                 break;
             default:
                 Wind1.enabled = false;
