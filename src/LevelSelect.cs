@@ -31,8 +31,8 @@ public class LevelSelect : MonoBehaviour
                 int numLevel = i * column + j + 1;
 
                 // Button
-                GameObject history = new GameObject("Button" + World + numLevel);
-                GUITexture buttonBackground = history.AddComponent<GUITexture>();
+                GameObject buttonObject = new GameObject("Button" + World + numLevel);
+                GUITexture buttonBackground = buttonObject.AddComponent<GUITexture>();
                 buttonBackground.transform.position = new Vector3(0.5f, 0.5f, 1);
                 buttonBackground.transform.localScale = Vector3.zero;
                 // Zero scale makes the inset absolute pixels around the screen centre. With 5
@@ -40,12 +40,11 @@ public class LevelSelect : MonoBehaviour
                 // -110 (i=2).
                 buttonBackground.pixelInset = new Rect(10 + j * 80 + column * -40, -90 + i * -100 + row * 60, 60, 60);
 
-                // True here means the level can be played.
-                if (CheckLevelLocked(World, numLevel))
+                if (IsLevelUnlocked(World, numLevel))
                 {
                     buttonBackground.texture = (Texture) Resources.Load("Menu/Level" + numLevel, typeof (Texture));
 
-                    Button button = history.AddComponent<Button>();
+                    Button button = buttonObject.AddComponent<Button>();
                     button.textureHover = (Texture) Resources.Load("Menu/Level" + numLevel + "bis", typeof(Texture));
                     button.loadingTexture = (Texture) Resources.Load("Menu/Loading", typeof(Texture));
                     button.clickedSound = (AudioClip) Resources.Load("Sound/DripButton", typeof (AudioClip));
@@ -124,7 +123,7 @@ public class LevelSelect : MonoBehaviour
         }
     }
 
-    private bool CheckLevelLocked(string world, int num)
+    private bool IsLevelUnlocked(string world, int num)
     {
         switch (world)
         {

@@ -15,7 +15,7 @@ public class Transition : MonoBehaviour
 	private List<Texture2D> images = new List<Texture2D>();
 	private readonly float waitTime = 4;
 	private readonly float transitionTime = .5f;
-	private int i = 0;
+	private int imageIndex = 0;
 
 	private void Start()
 	{
@@ -56,8 +56,8 @@ public class Transition : MonoBehaviour
 
 		if (elapsedTime >= waitTime) {
 			// Each slide shows for 4 seconds; the last one stays up while isDone turns true.
-			if (i < images.Count - 1) {
-				i++;
+			if (imageIndex < images.Count - 1) {
+				imageIndex++;
 				// Reset so the next slide gets its own fade in and fade out.
 				elapsedTime = 0;
 			} else {
@@ -75,10 +75,10 @@ public class Transition : MonoBehaviour
 		if (images.Count > 0) {
 			// Centres the slide scaled by Global.ScreenScale; e.g. a 400 px wide image at scale 2
 			// is 800 px wide.
-			GUI.DrawTexture(new Rect(Screen.width / 2f - (images[i].width * Global.ScreenScale) / 2f,
-			                         Screen.height / 2f - (images[i].height * Global.ScreenScale) / 2f,
-			                         images[i].width * Global.ScreenScale,
-			                         images[i].height * Global.ScreenScale), images[i]);
+			GUI.DrawTexture(new Rect(Screen.width / 2f - (images[imageIndex].width * Global.ScreenScale) / 2f,
+			                         Screen.height / 2f - (images[imageIndex].height * Global.ScreenScale) / 2f,
+			                         images[imageIndex].width * Global.ScreenScale,
+			                         images[imageIndex].height * Global.ScreenScale), images[imageIndex]);
 			if (elapsedTime <= transitionTime) {
 				Global.ShadowBackground(1 - (elapsedTime / transitionTime));
 			}
