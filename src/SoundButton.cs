@@ -9,11 +9,11 @@ public class SoundButton : MonoBehaviour
 
 	private void Start()
 	{
-		// Remembers the unmuted texture so Mute can restore it after toggling back on.
-		textureBase = base.guiTexture.texture;
+		// Remembers the unmuted texture so ToggleMute can restore it after toggling back on.
+		textureBase = guiTexture.texture;
 
 		if ((textureOff != null) && SoundManager.Instance.Mute) {
-			base.guiTexture.texture = textureOff;
+			guiTexture.texture = textureOff;
 		}
 	}
 	
@@ -23,19 +23,19 @@ public class SoundButton : MonoBehaviour
 		// out.
 		foreach (Touch touch in Input.touches) {
 			if ((touch.phase == TouchPhase.Began) && guiTexture.HitTest(touch.position)) {
-				Mute();
+				ToggleMute();
 			}
 		}
 	}
 
-	private void Mute()
+	private void ToggleMute()
 	{
 		SoundManager.Instance.Mute = !SoundManager.Instance.Mute;
 
 		if ((textureOff != null) && SoundManager.Instance.Mute) {
-			base.guiTexture.texture = textureOff;
+			guiTexture.texture = textureOff;
 		} else if ((textureBase != null) && !SoundManager.Instance.Mute) {
-			base.guiTexture.texture = textureBase;
+			guiTexture.texture = textureBase;
 		}
 	}
 }

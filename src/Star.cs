@@ -10,7 +10,7 @@ public class Star : MonoBehaviour
 	void OnTriggerEnter(Collider other)
 	{
 		// Hides the star without disabling it, so the trigger stays active.
-		foreach (Renderer render in base.GetComponentsInChildren<Renderer>()) {
+		foreach (Renderer render in GetComponentsInChildren<Renderer>()) {
 			render.enabled = false;
 		}
 		AchievementManager.Instance.UnlockAchievement(achievementNumber);
