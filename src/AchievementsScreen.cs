@@ -103,7 +103,7 @@ public class AchievementsScreen : MonoBehaviour
 		
 		// Two per row with ids from 0, so ids 0 to Count-1 must all exist; an odd Count leaves the
 		// last achievement alone in the last row.
-		for(int i = 0; i < (AchievementManager.Instance.Count + 1) / 2; i++)
+		for(int i = 0; i < (AchievementManager.Instance.Count + numAchPerRow - 1) / numAchPerRow; i++)
 		{
 			for(int j = 0; j < numAchPerRow && i * numAchPerRow + j < AchievementManager.Instance.Count; j++)
 			{
